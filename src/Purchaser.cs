@@ -1,0 +1,169 @@
+using System;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+
+public class Purchaser : MonoBehaviour, IStoreListener
+{
+    public static string PRODUCT_INFINITY_LIFES = "com.dorrivik.dotmeout.android.infinitylifes";
+    public static string PRODUCT_SKIP_LEVEL = "com.dorrivik.dotmeout.android.skiplevel";
+    public static Purchaser instance;
+
+    private static IStoreController m_StoreController;
+    private static IExtensionProvider m_StoreExtensionProvider;
+
+    void Awake()
+    {
+        if(instance == null)
+        {
+            instance = this;
+        }
+    }
+
+    // Use this for initialization
+    private void Start()
+    {
+        if (m_StoreController == null)
+        {
+            InitializePurchasing();
+        }
+    }
+
+    public void InitializePurchasing()
+    {
+        if (IsInitialized())
+        {
+            return;
+        }
+
+        var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        builder.AddProduct(PRODUCT_INFINITY_LIFES, ProductType.NonConsumable);
+        builder.AddProduct(PRODUCT_SKIP_LEVEL, ProductType.Consumable);
+
+        UnityPurchasing.Initialize(this, builder);
+    }
+
+
+    private bool IsInitialized()
+    {
+        return m_StoreController != null && m_StoreExtensionProvider != null;
+    }
+
+    public void BuyProductInfinityLifes()
+    {
+        BuyProductID(PRODUCT_INFINITY_LIFES);
+    }
+    public void BuyProductSkipLevel()
+    {
+        BuyProductID(PRODUCT_SKIP_LEVEL);
+    }
+
+
+    void BuyProductID(string productId)
+    {
+        if (IsInitialized())
+        {
+            Product product = m_StoreController.products.WithID(productId);
+
+            if (product != null && product.availableToPurchase)
+            {
+                Debug.Log(string.Format("Purchasing product asychronously: '{0}'", product.definition.id));
+                m_StoreController.InitiatePurchase(product);
+            }
+            else
+            {
+                Debug.Log("BuyProductID: FAIL. Not purchasing product, either is not found or is not available for purchase");
+            }
+        }
+        else
+        {
+            Debug.Log("BuyProductID FAIL. Not initialized.");
+        }
+    }
+        
+
+
+    public void RestorePurchases()
+    {
+        if (!IsInitialized())
+        {
+            Debug.Log("RestorePurchases FAIL. Not initialized.");
+            return;
+        }
+
+        if (Application.platform == RuntimePlatform.IPhonePlayer ||
+            Application.platform == RuntimePlatform.OSXPlayer)
+        {
+            Debug.Log("RestorePurchases started ...");
+
+            var apple = m_StoreExtensionProvider.GetExtension<IAppleExtensions>();
+            apple.RestoreTransactions((result) =>
+            {
+                Debug.Log("RestorePurchases continuing: " + result + ". If no further messages, no purchases available to restore.");
+            });
+        }
+        else
+        {
+            Debug.Log("RestorePurchases FAIL. Not supported on this platform. Current = " + Application.platform);
+        }
+    }
+
+    public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
+    {
+        Debug.Log("OnInitialized: PASS");
+        m_StoreController = controller;
+        m_StoreExtensionProvider = extensions;
+    }
+
+
+    public void OnInitializeFailed(InitializationFailureReason error)
+    {
+        Debug.Log("OnInitializeFailed InitializationFailureReason:" + error);
+    }
+
+    public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
+    {
+        if (String.Equals(args.purchasedProduct.definition.id, PRODUCT_INFINITY_LIFES, StringComparison.Ordinal))
+        {
+
+            Debug.Log(string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));
+
+            PlayerPrefs.SetInt("InfinityLifes", 1);
+            PlayerPrefs.SetInt("LiveCounter", 20);
+            Debug.Log(PlayerPrefs.GetInt("LiveCounter").ToString());
+            AnalitycsManager.instance.reportIAPPurchased("infinity_lifes");
+            LifePopUpUIController.instance.onClickClose();
+        }
+        else if (String.Equals(args.purchasedProduct.definition.id, PRODUCT_SKIP_LEVEL, StringComparison.Ordinal))
+        {
+
+            Debug.Log(string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));
+
+            int starsGained = 3;
+
+            String collectedStars = PlayerPrefs.GetString("CollectedStars");
+            PlayerPrefs.SetInt("LastUnlockedLevel", PlayerPrefs.GetInt("CurrentLevel") + 1);
+            PlayerPrefs.SetString("CollectedStars", collectedStars + starsGained);
+            PlayerPrefs.SetInt("StarsCounter", PlayerPrefs.GetInt("StarsCounter") + starsGained);
+            AnalitycsManager.instance.reportIAPPurchased("skip_level");          
+            Time.timeScale = 1;
+            PlayerPrefs.SetInt("ShowLevelSelectMenu", 1);
+            SceneManager.LoadScene(1);
+        }
+        else
+        {
+            Debug.Log(string.Format("ProcessPurchase: FAIL. Unrecognized product: '{0}'", args.purchasedProduct.definition.id));
+        }
+
+        return PurchaseProcessingResult.Complete;
+    }
+       
+
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
+    {
+
+        Debug.Log(string.Format("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));
+    }
+
+
+}
