@@ -1,0 +1,49 @@
+// Drives the game through the example, as a player would: a new data folder, saved progress
+// written into it first where a test needs that, then the example's commands. Each Run returns
+// what the game printed meanwhile.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Session : IDisposable
+{
+    public readonly string Folder = Directory.CreateTempSubdirectory().FullName;
+    readonly StringWriter output = new StringWriter();
+    Game game;
+
+    /// <summary>Starts the game, on saved preferences given as Key=Value lines.</summary>
+    public Session(params string[] saved)
+    {
+        if (saved.Length > 0) File.WriteAllLines(Path.Combine(Folder, "PlayerPrefs.txt"), saved);
+        Restart();
+    }
+
+    /// <summary>Starts the app again on the same data folder.</summary>
+    public void Restart() => game = new Game(Folder, output);
+
+    public string Run(params string[] commands)
+    {
+        int from = output.GetStringBuilder().Length;
+        foreach (var command in commands) game.Command(command);
+        var printed = output.ToString().Substring(from);
+        Assert.DoesNotContain("Exception", printed);
+        return printed;
+    }
+
+    /// <summary>From the start screen to the menu, then Play: level select on page 1.</summary>
+    public string ToLevelSelect() => Run("wait 2.1", "click MainMenuUIController.onClickPlay");
+
+    /// <summary>Starts level number (from 1) on level select and lets it begin.</summary>
+    public string Play(int number) => Run("click LevelSelectUIController.onClickLevel " + number, "wait 0.1");
+
+    public string Pref(string key) =>
+        File.ReadAllLines(Path.Combine(Folder, "PlayerPrefs.txt")).Where(l => l.StartsWith(key + "=")).Select(l => l.Substring(key.Length + 1)).SingleOrDefault();
+
+    public static GameObject Find(string name) => GameObject.Find(name);
+
+    public void Dispose() => Directory.Delete(Folder, true);
+}
