@@ -57,7 +57,9 @@ public static class Scenes
         select.stages = Enumerable.Range(1, 3).Select(page => Make("Stage" + page, levelSelect)).ToArray();
         select.levelsObject = Enumerable.Range(0, 40).Select(i => LevelButton(i + 1, select.stages[i / 20])).ToArray();
         select.leftArrow = Make("LeftArrow", levelSelect);
+        select.leftArrow.AddComponent<Image>().sprite = Art("leftArrow");
         select.rightArrow = Make("RightArrow", levelSelect);
+        select.rightArrow.AddComponent<Image>().sprite = Art("rightArrow");
         select.pageText = Label("PageText", levelSelect).gameObject;
         select.starsText = Label("StarsText", levelSelect).gameObject;
         Label("Lives", levelSelect).gameObject.AddComponent<LiveCounterTextManager>();
@@ -91,7 +93,9 @@ public static class Scenes
         var controller = popUp.AddComponent<LifePopUpUIController>();
         controller.cameraObj = camera;
         controller.adReadyObject = Make("AdReady", popUp, false);
+        controller.adReadyObject.AddComponent<Image>().sprite = Art("adReady");
         controller.adNotReadyObject = Make("AdNotReady", popUp, false);
+        controller.adNotReadyObject.AddComponent<Image>().sprite = Art("adNotReady");
         controller.adBtn = Make("AdButton", popUp).AddComponent<Button>();
         return controller;
     }

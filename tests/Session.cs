@@ -4,7 +4,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -43,7 +43,29 @@ public sealed class Session : IDisposable
     public string Pref(string key) =>
         File.ReadAllLines(Path.Combine(Folder, "PlayerPrefs.txt")).Where(l => l.StartsWith(key + "=")).Select(l => l.Substring(key.Length + 1)).SingleOrDefault();
 
-    public static GameObject Find(string name) => GameObject.Find(name);
+    /// <summary>The saved time of the lives timer, that many seconds ago.</summary>
+    public static string SavedTime(double secondsAgo) => "TimeString=" + DateTime.Now.AddSeconds(-secondsAgo).ToBinary();
 
     public void Dispose() => Directory.Delete(Folder, true);
+}
+
+/// <summary>A store that pays, which only test code may supply: each purchase is handed back to
+/// the game's Purchaser as bought.</summary>
+public class PayingStore : IStoreController, IExtensionProvider
+{
+    public ProductCollection products { get; } = new ProductCollection(new[]
+    {
+        new Product(Purchaser.PRODUCT_INFINITY_LIFES, ProductType.NonConsumable),
+        new Product(Purchaser.PRODUCT_SKIP_LEVEL, ProductType.Consumable)
+    });
+
+    public void InitiatePurchase(Product product) => Purchaser.instance.ProcessPurchase(new PurchaseEventArgs(product));
+
+    public T GetExtension<T>() => default;
+
+    public static void Open()
+    {
+        var store = new PayingStore();
+        Purchaser.instance.OnInitialized(store, store);
+    }
 }
