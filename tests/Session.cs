@@ -40,6 +40,9 @@ public sealed class Session : IDisposable
     /// <summary>Starts level number (from 1) on level select and lets it begin.</summary>
     public string Play(int number) => Run("click LevelSelectUIController.onClickLevel " + number, "wait 0.1");
 
+    /// <summary>Takes the ball through both checkpoints, which ends the level, and lets the finish panel start.</summary>
+    public string Finish() => Run("enter Ball Checkpoint1", "enter Ball Checkpoint2", "wait 0.02");
+
     public string Pref(string key) =>
         File.ReadAllLines(Path.Combine(Folder, "PlayerPrefs.txt")).Where(l => l.StartsWith(key + "=")).Select(l => l.Substring(key.Length + 1)).SingleOrDefault();
 
