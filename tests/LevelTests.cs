@@ -7,8 +7,6 @@ using Xunit;
 
 public class LevelTests
 {
-    static string Shown(string name) => GameObject.Find(name)?.GetComponent<Text>().text;
-
     static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     static void Near(float x, float y, Vector3 actual)
@@ -22,14 +20,12 @@ public class LevelTests
     [Fact]
     public void LevelStartsWithItsNumberLimitsCountdownAndScaledBackground_SkipOnlyOnTheNewest()
     {
-        using var game = new Session("LastUnlockedLevel=5", Stars("5"));
-        game.ToLevelSelect();
-        game.Play(5);
+        using var game = Session.AtLevel(5, "LastUnlockedLevel=5", Stars("5"));
         Assert.NotNull(GameObject.Find("Level(Clone)"));
-        Assert.Equal(("5", "0 / 2"), (Shown("LevelNumber"), Shown("LineCounter")));
-        Assert.InRange(float.Parse(Shown("Time")), 9.8f, 9.95f);
+        Assert.Equal(("5", "0 / 2"), (Session.Shown("LevelNumber"), Session.Shown("LineCounter")));
+        Assert.InRange(float.Parse(Session.Shown("Time")), 9.8f, 9.95f);
         game.Run("wait 1");
-        Assert.InRange(float.Parse(Shown("Time")), 8.8f, 8.95f);
+        Assert.InRange(float.Parse(Session.Shown("Time")), 8.8f, 8.95f);
         Near(5.625f, 10, GameObject.Find("Background").transform.localScale);
         Assert.Null(GameObject.Find("SkipButton"));
         game.Run("click PlayModeUIController.onClickBackMenu", "wait 0.1");
@@ -40,9 +36,7 @@ public class LevelTests
     [Fact]
     public void APressOnEmptyScreenDrawsALineCountedOnce_APressOnAnObstacleDrawsNone()
     {
-        using var game = new Session();
-        game.ToLevelSelect();
-        game.Play(1);
+        using var game = Session.AtLevel(1);
         game.Run("press 200 700", "drag 300 700", "drag 400 654");
         var line = GameObject.Find("Line(Clone)");
         Assert.Equal("Lines", line.transform.parent.gameObject.name);
@@ -50,21 +44,19 @@ public class LevelTests
         var points = line.GetComponent<EdgeCollider2D>().points;
         Assert.Equal(3, points.Length);
         Near(-0.729f, -1.594f, points[2]);
-        Assert.Equal("1 / 1", Shown("LineCounter"));
+        Assert.Equal("1 / 1", Session.Shown("LineCounter"));
         game.Run("release", "wait 0.1", "press 540 384", "release");
         Assert.Equal(4, line.GetComponent<LineRenderer>().numPositions);
         Assert.Equal(1, GameObject.Find("Lines").transform.childCount);
         game.Run("press 200 500", "drag 250 500", "release");
         Assert.Equal(2, GameObject.Find("Lines").transform.childCount);
-        Assert.Equal("2 / 1", Shown("LineCounter"));
+        Assert.Equal("2 / 1", Session.Shown("LineCounter"));
     }
 
     [Fact]
     public void TheBallBouncesOffItsColourALineAndAChunkAtSpeedEight()
     {
-        using var game = new Session();
-        game.ToLevelSelect();
-        game.Play(1);
+        using var game = Session.AtLevel(1);
         var body = Get<Rigidbody2D>("Ball");
         Near(0, -8, body.velocity);
         game.Run("hit Ball RedObstacle 0.6 0.8");
@@ -81,9 +73,7 @@ public class LevelTests
     [Fact]
     public void ACrashBurstsTheBallAndRespawnsIt_BordersRespawnIt_TheRoseRespawns()
     {
-        using var game = new Session();
-        game.ToLevelSelect();
-        game.Play(1);
+        using var game = Session.AtLevel(1);
         game.Run("wait 0.5", "enter Ball Checkpoint1", "hit Ball BlueObstacle");
         var ball = GameObject.Find("Ball");
         Near(0, 1.84f, ball.transform.position);
@@ -107,9 +97,7 @@ public class LevelTests
     [Fact]
     public void CheckpointsGoInOrderAndTheLastOneEndsTheLevel()
     {
-        using var game = new Session();
-        game.ToLevelSelect();
-        game.Play(1);
+        using var game = Session.AtLevel(1);
         Assert.Contains("no active object is named Checkpoint2", game.Run("enter Ball Checkpoint2"));
         game.Run("enter Ball Checkpoint1");
         Assert.Null(GameObject.Find("Checkpoint1"));
@@ -125,9 +113,7 @@ public class LevelTests
     [Fact]
     public void StarsAreScoredShownOneByOneAndSaved_AReplayOnlyRaisesThem()
     {
-        using var game = new Session();
-        game.ToLevelSelect();
-        game.Play(1);
+        using var game = Session.AtLevel(1);
         game.Run("wait 5", "press 200 700", "drag 250 700", "release", "press 200 500", "drag 250 500", "release");
         var printed = game.Finish();
         Assert.Contains("analytics Level_Completed_0 stars=1", printed);
@@ -138,8 +124,8 @@ public class LevelTests
         Assert.Null(GameObject.Find("Star3"));
         game.Run("wait 0.5");
         Assert.Equal(("fullStar", "emptyStar"), (Get<Image>("Star1").sprite.name, Get<Image>("Star3").sprite.name));
-        Assert.StartsWith("5.", Shown("TimeSummary"));
-        Assert.EndsWith(" / 5", Shown("TimeSummary"));
+        Assert.StartsWith("5.", Session.Shown("TimeSummary"));
+        Assert.EndsWith(" / 5", Session.Shown("TimeSummary"));
         Assert.Equal("1080x1920", Get<RawImage>("Thumbnail").texture.name);
 
         game.Run("click FinishStageUIController.onClickRetry", "wait 0.1");
@@ -153,9 +139,7 @@ public class LevelTests
     [Fact]
     public void TheLastLevelUnlocksNoFurtherThanFortyAndHidesNext()
     {
-        using var game = new Session("LastUnlockedLevel=39", Stars("39"), "StarsCounter=117", "WantRate=0");
-        game.ToLevelSelect();
-        game.Play(40);
+        using var game = Session.AtLevel(40, "LastUnlockedLevel=39", Stars("39"), "StarsCounter=117", "WantRate=0");
         game.Finish();
         Assert.Equal(("40", "120"), (game.Pref("LastUnlockedLevel"), game.Pref("StarsCounter")));
         Assert.Null(GameObject.Find("NextButton"));
@@ -165,9 +149,7 @@ public class LevelTests
     [Fact]
     public void FinishButtonsRetryGoToTheMenuPlayNextAndShare()
     {
-        using var game = new Session();
-        game.ToLevelSelect();
-        game.Play(1);
+        using var game = Session.AtLevel(1);
         game.Finish();
         Assert.NotNull(GameObject.Find("NextButton"));
         var printed = game.Run("click FinishStageUIController.onClickShare");
@@ -180,7 +162,7 @@ public class LevelTests
         game.Run("wait 0.1");
         game.Finish();
         Assert.Contains("load scene 2", game.Run("click FinishStageUIController.onClickNext", "wait 0.1"));
-        Assert.Equal(("2", "1"), (Shown("LevelNumber"), game.Pref("CurrentLevel")));
+        Assert.Equal(("2", "1"), (Session.Shown("LevelNumber"), game.Pref("CurrentLevel")));
         game.Finish();
         Assert.Contains("load scene 1", game.Run("click FinishStageUIController.onClickBackMenu", "wait 0.1"));
         Assert.NotNull(GameObject.Find("LevelSelect"));
@@ -189,19 +171,17 @@ public class LevelTests
     [Fact]
     public void RetrySpendsALife_WithNoneLeftItPausesForThePopUpWhoseAdResumesPlay()
     {
-        using var game = new Session("LiveCounter=2", "SecondsToRenew=1080", Session.SavedTime(0));
-        game.ToLevelSelect();
-        game.Play(1);
+        using var game = Session.AtLevel(1, "LiveCounter=2", "SecondsToRenew=1080", Session.SavedTime(0));
         Assert.Contains("load scene 2", game.Run("click PlayModeUIController.onClickRetry", "wait 0.1"));
         Assert.Equal("0", game.Pref("LiveCounter"));
         game.Run("click PlayModeUIController.onClickRetry");
-        var time = Shown("Time");
+        var time = Session.Shown("Time");
         game.Run("wait 1");
-        Assert.Equal((0f, time), (Time.timeScale, Shown("Time")));
+        Assert.Equal((0f, time), (Time.timeScale, Session.Shown("Time")));
         Assert.Null(GameObject.Find("PlayMode"));
         game.Run("click LifePopUpUIController.onClickAd", "wait 1");
         Assert.Equal(("5", 1f), (game.Pref("LiveCounter"), Time.timeScale));
-        Assert.NotEqual(time, Shown("Time"));
+        Assert.NotEqual(time, Session.Shown("Time"));
         Assert.Null(GameObject.Find("LifePopUp"));
     }
 
@@ -226,15 +206,13 @@ public class LevelTests
     [Fact]
     public void SkippingForThirtyStarsUnlocksTheNextLevel()
     {
-        using var game = new Session("StarsCounter=45");
-        game.ToLevelSelect();
-        game.Play(1);
+        using var game = Session.AtLevel(1, "StarsCounter=30");
         game.Run("click PlayModeUIController.onClickSkipLevel");
         Assert.Equal(0f, Time.timeScale);
         Assert.Null(GameObject.Find("PlayMode"));
         var printed = game.Run("click SkipLevelUIController.onClickBuyForStars", "wait 0.1");
         Assert.Contains("analytics IAP_Started product=skip_level_stars\nanalytics IAP_Purchased product=skip_level_stars", printed);
-        Assert.Equal(("1", "3", "18"), (game.Pref("LastUnlockedLevel"), game.Pref("CollectedStars"), game.Pref("StarsCounter")));
+        Assert.Equal(("1", "3", "3"), (game.Pref("LastUnlockedLevel"), game.Pref("CollectedStars"), game.Pref("StarsCounter")));
         Assert.Equal(1f, Time.timeScale);
         Assert.NotNull(GameObject.Find("LevelSelect"));
     }
@@ -242,11 +220,9 @@ public class LevelTests
     [Fact]
     public void SkippingWithTooFewStarsSaysSo_BuyingAsksTheStoreWhichAnswersUnpaid()
     {
-        using var game = new Session("StarsCounter=29");
-        game.ToLevelSelect();
-        game.Play(1);
+        using var game = Session.AtLevel(1, "StarsCounter=29");
         game.Run("click PlayModeUIController.onClickSkipLevel", "click SkipLevelUIController.onClickBuyForStars");
-        Assert.Equal("not enough stars!", Shown("Title"));
+        Assert.Equal("not enough stars!", Session.Shown("Title"));
         var printed = game.Run("click SkipLevelUIController.onClickBuyForCash");
         Assert.Contains("analytics IAP_Started product=skip_level", printed);
         Assert.Contains("OnPurchaseFailed: FAIL", printed);
@@ -256,15 +232,13 @@ public class LevelTests
         Assert.Null(GameObject.Find("SkipLevel"));
         Assert.NotNull(GameObject.Find("PlayMode"));
         game.Run("click PlayModeUIController.onClickSkipLevel");
-        Assert.Equal("wanna skip?", Shown("Title"));
+        Assert.Equal("wanna skip?", Session.Shown("Title"));
     }
 
     [Fact]
     public void APaidSkipUnlocksTheNextLevelWithoutSpendingStars()
     {
-        using var game = new Session("StarsCounter=29");
-        game.ToLevelSelect();
-        game.Play(1);
+        using var game = Session.AtLevel(1, "StarsCounter=29");
         PayingStore.Open();
         var printed = game.Run("click PlayModeUIController.onClickSkipLevel", "click SkipLevelUIController.onClickBuyForCash", "wait 0.1");
         Assert.Contains("analytics IAP_Purchased product=skip_level", printed);
@@ -285,9 +259,7 @@ public class LevelTests
             Assert.Equal(wantRate == "1", game.Run("click PlayModeUIController.onClickRetry", "wait 0.1").Contains("dialog"));
         }
 
-        using var other = new Session("LastUnlockedLevel=19", Stars("19"));
-        other.ToLevelSelect();
-        other.Play(20);
+        using var other = Session.AtLevel(20, "LastUnlockedLevel=19", Stars("19"));
         Assert.Contains("open https://play.google.com/store/apps/details?id=com.DorriVik.DotMeOut\ntoast Thanks my friend! :)", other.Run("dialog 1"));
         Assert.Equal("0", other.Pref("WantRate"));
 

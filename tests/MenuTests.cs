@@ -6,8 +6,6 @@ using Object = UnityEngine.Object;
 
 public class MenuTests
 {
-    static string Shown(string name) => GameObject.Find(name)?.GetComponent<Text>().text;
-
     static string Sprite(string name)
     {
         var image = GameObject.Find(name).GetComponent<Image>();
@@ -113,21 +111,21 @@ public class MenuTests
     {
         using var game = new Session("CurrentLevel=22", "LastUnlockedLevel=22", "CollectedStars=" + new string('3', 22), "StarsCounter=66");
         game.ToLevelSelect();
-        Assert.Equal(("2 / 3", "66 / 120", "stage2"), (Shown("PageText"), Shown("StarsText"), GameObject.Find("Background").GetComponent<SpriteRenderer>().sprite.name));
+        Assert.Equal(("2 / 3", "66 / 120", "stage2"), (Session.Shown("PageText"), Session.Shown("StarsText"), GameObject.Find("Background").GetComponent<SpriteRenderer>().sprite.name));
         Assert.NotNull(GameObject.Find("Level21"));
         game.Run("click LevelSelectUIController.onClickRightArrow");
-        Assert.Equal("3 / 3", Shown("PageText"));
+        Assert.Equal("3 / 3", Session.Shown("PageText"));
         Assert.Null(GameObject.Find("RightArrow"));
         game.Run("click LevelSelectUIController.onClickRightArrow", "press 900 1000", "drag 300 1000", "release");
-        Assert.Equal("3 / 3", Shown("PageText"));
+        Assert.Equal("3 / 3", Session.Shown("PageText"));
         game.Run("press 100 1000", "drag 370 1000", "release", "press 500 100", "drag 500 1800", "release");
-        Assert.Equal("3 / 3", Shown("PageText"));
+        Assert.Equal("3 / 3", Session.Shown("PageText"));
         game.Run("press 100 1000", "drag 371 1000", "release", "click LevelSelectUIController.onClickLeftArrow");
-        Assert.Equal(("1 / 3", "stage1"), (Shown("PageText"), GameObject.Find("Background").GetComponent<SpriteRenderer>().sprite.name));
+        Assert.Equal(("1 / 3", "stage1"), (Session.Shown("PageText"), GameObject.Find("Background").GetComponent<SpriteRenderer>().sprite.name));
         Assert.Null(GameObject.Find("LeftArrow"));
         Assert.NotNull(GameObject.Find("RightArrow"));
         game.Run("click LevelSelectUIController.onClickLeftArrow");
-        Assert.Equal("1 / 3", Shown("PageText"));
+        Assert.Equal("1 / 3", Session.Shown("PageText"));
     }
 
     [Fact]
@@ -189,38 +187,34 @@ public class MenuTests
     {
         using var game = new Session("LiveCounter=17", "SecondsToRenew=200", Session.SavedTime(30));
         game.ToLevelSelect();
-        Assert.Equal(("17", "2 m 49 s"), (Shown("Lives"), Shown("Renew")));
+        Assert.Equal(("17", "2 m 49 s"), (Session.Shown("Lives"), Session.Shown("Renew")));
         game.Run("wait 48");
-        Assert.Equal("17", Shown("Lives"));
+        Assert.Equal("17", Session.Shown("Lives"));
         game.Run("wait 1.2");
-        Assert.Equal(("18", "1 m 59 s"), (Shown("Lives"), Shown("Renew")));
+        Assert.Equal(("18", "1 m 59 s"), (Session.Shown("Lives"), Session.Shown("Renew")));
         game.Restart();
         game.Run("wait 2.1");
         System.IO.File.AppendAllLines(System.IO.Path.Combine(game.Folder, "PlayerPrefs.txt"), new[] { Session.SavedTime(3600) });
         game.Restart();
         game.ToLevelSelect();
-        Assert.Equal(("20", "full"), (Shown("Lives"), Shown("Renew")));
+        Assert.Equal(("20", "full"), (Session.Shown("Lives"), Session.Shown("Renew")));
     }
 
     [Fact]
     public void AnAdGivesFiveLivesAndReturnsToLevelSelect()
     {
-        using var game = new Session("LiveCounter=0", "SecondsToRenew=1200", Session.SavedTime(0));
-        game.ToLevelSelect();
-        game.Play(1);
+        using var game = Session.AtLevel(1, "LiveCounter=0", "SecondsToRenew=1200", Session.SavedTime(0));
         Assert.Contains("an ad plays to the end", game.Run("click LifePopUpUIController.onClickAd"));
         Assert.Equal("5", game.Pref("LiveCounter"));
         Assert.InRange(int.Parse(game.Pref("SecondsToRenew")), 899, 900);
         Assert.NotNull(GameObject.Find("LevelSelect"));
-        Assert.Equal("5", Shown("Lives"));
+        Assert.Equal("5", Session.Shown("Lives"));
     }
 
     [Fact]
     public void InfiniteLivesAreAskedOfTheStoreWhichAnswersUnpaid()
     {
-        using var game = new Session("LiveCounter=0", "SecondsToRenew=1200", Session.SavedTime(0));
-        game.ToLevelSelect();
-        game.Play(1);
+        using var game = Session.AtLevel(1, "LiveCounter=0", "SecondsToRenew=1200", Session.SavedTime(0));
         var printed = game.Run("click LifePopUpUIController.onClickIAP");
         Assert.Contains("analytics IAP_Started product=infinity_lifes", printed);
         Assert.Contains("OnPurchaseFailed: FAIL", printed);
@@ -231,15 +225,13 @@ public class MenuTests
     [Fact]
     public void APaidPurchaseGivesInfiniteLivesThatStartLevelsForFree()
     {
-        using var game = new Session("LiveCounter=0", "SecondsToRenew=1200", Session.SavedTime(0));
-        game.ToLevelSelect();
-        game.Play(1);
+        using var game = Session.AtLevel(1, "LiveCounter=0", "SecondsToRenew=1200", Session.SavedTime(0));
         PayingStore.Open();
         Assert.Contains("ProcessPurchase: PASS. Product: 'com.dorrivik.dotmeout.android.infinitylifes'\n20\n"
             + "analytics IAP_Purchased product=infinity_lifes", game.Run("click LifePopUpUIController.onClickIAP"));
         Assert.Equal("1", game.Pref("InfinityLifes"));
         Assert.Null(GameObject.Find("LifePopUp"));
-        Assert.Equal(("", "infinity"), (Shown("Lives"), Shown("Renew")));
+        Assert.Equal(("", "infinity"), (Session.Shown("Lives"), Session.Shown("Renew")));
         var lives = game.Pref("LiveCounter");
         Assert.Contains("load scene 2", game.Play(1));
         Assert.Equal(lives, game.Pref("LiveCounter"));

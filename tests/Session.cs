@@ -4,7 +4,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -37,6 +39,15 @@ public sealed class Session : IDisposable
     /// <summary>From the start screen to the menu, then Play: level select on page 1.</summary>
     public string ToLevelSelect() => Run("wait 2.1", "click MainMenuUIController.onClickPlay");
 
+    /// <summary>Starts the game on saved preferences and plays level number (from 1) from level select.</summary>
+    public static Session AtLevel(int number, params string[] saved)
+    {
+        var session = new Session(saved);
+        session.ToLevelSelect();
+        session.Play(number);
+        return session;
+    }
+
     /// <summary>Starts level number (from 1) on level select and lets it begin.</summary>
     public string Play(int number) => Run("click LevelSelectUIController.onClickLevel " + number, "wait 0.1");
 
@@ -45,6 +56,9 @@ public sealed class Session : IDisposable
 
     public string Pref(string key) =>
         File.ReadAllLines(Path.Combine(Folder, "PlayerPrefs.txt")).Where(l => l.StartsWith(key + "=")).Select(l => l.Substring(key.Length + 1)).SingleOrDefault();
+
+    /// <summary>The text of the active object of that name.</summary>
+    public static string Shown(string name) => GameObject.Find(name)?.GetComponent<Text>().text;
 
     /// <summary>The saved time of the lives timer, that many seconds ago.</summary>
     public static string SavedTime(double secondsAgo) => "TimeString=" + DateTime.Now.AddSeconds(-secondsAgo).ToBinary();
