@@ -17,7 +17,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id, storeSpecificId;
-        public ProductType type;
     }
 
     public class Product
@@ -25,8 +24,7 @@ namespace UnityEngine.Purchasing
         public readonly ProductDefinition definition;
         public bool availableToPurchase = true;
 
-        public Product(string id, ProductType type) =>
-            definition = new ProductDefinition { id = id, storeSpecificId = id, type = type };
+        public Product(string id) => definition = new ProductDefinition { id = id, storeSpecificId = id };
     }
 
     public class ProductCollection
@@ -83,7 +81,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new Product(id, type));
+            products.Add(new Product(id));
             return this;
         }
     }

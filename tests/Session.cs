@@ -72,8 +72,8 @@ public class PayingStore : IStoreController, IExtensionProvider
 {
     public ProductCollection products { get; } = new ProductCollection(new[]
     {
-        new Product(Purchaser.PRODUCT_INFINITY_LIFES, ProductType.NonConsumable),
-        new Product(Purchaser.PRODUCT_SKIP_LEVEL, ProductType.Consumable)
+        new Product(Purchaser.PRODUCT_INFINITY_LIFES),
+        new Product(Purchaser.PRODUCT_SKIP_LEVEL)
     });
 
     public void InitiatePurchase(Product product) => Purchaser.instance.ProcessPurchase(new PurchaseEventArgs(product));

@@ -30,8 +30,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => id;
 
-        public override string ToString() => name;
-
         public static T Instantiate<T>(T original) where T : Object =>
             Engine.Instantiate(original as GameObject, null) as T;
 
@@ -39,7 +37,7 @@ namespace UnityEngine
             Engine.Instantiate(original as GameObject, position) as T;
 
         /// <summary>Takes effect at the end of the frame.</summary>
-        public static void Destroy(Object obj) => Engine.destroying.Add((obj as Component)?.gameObject ?? (GameObject)obj);
+        public static void Destroy(Object obj) => Engine.destroying.Add((GameObject)obj);
 
         public static void DontDestroyOnLoad(Object target) => ((GameObject)target).transform.root.gameObject.kept = true;
 
@@ -74,8 +72,6 @@ namespace UnityEngine
         internal bool InScene => !destroyed && !transform.root.gameObject.prefab && !Engine.building;
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
         public T AddComponent<T>() where T : Component, new()
         {
