@@ -43,7 +43,7 @@ namespace UnityEngine
 
         /// <summary>The components of that type on active objects, in scene order.</summary>
         public static Object[] FindObjectsOfType(Type type) =>
-            Engine.ActiveObjects().SelectMany(go => go.components).Where(type.IsInstanceOfType).ToArray();
+            Engine.FindAll<Component>().Where(type.IsInstanceOfType).ToArray();
     }
 
     public sealed class GameObject : Object
