@@ -72,9 +72,9 @@ public class FinishStageUIController : MonoBehaviour
         stars[0].SetActive(true);
         earnedStars++;
 
-        // Compares the remaining time, rounded to one decimal, with the limit. For example, limit
-        // 60 and `timeGained` 12.34 give 47.66, which rounds to 47.7, and 47.7 <= 60 earns the
-        // star.
+        // `timeGained` is the time left on the countdown, so this compares the time taken, rounded
+        // to one decimal, with the limit. For example, limit 60 and `timeGained` 12.34 give 47.66,
+        // which rounds to 47.7, and 47.7 <= 60 earns the star.
         if (System.Math.Round(timeResult, 1) <= timeLimit)
         {
             stars[1].GetComponent<Image>().sprite = starSprite;

@@ -13,8 +13,8 @@ public class MobileBackButtonReactor : MonoBehaviour {
     public GameObject levelSelectMenu;
 
     void Update () {
-        // GetKey stays true on every frame the key is held, so this code runs again each frame.
-        if(Input.GetKey(KeyCode.Escape)) {
+        // GetKeyDown is true only on the frame the key goes down, so a held key acts once.
+        if(Input.GetKeyDown(KeyCode.Escape)) {
             // Both references are empty only in scenes without menus, such as a level.
             if(mainMenu == null && levelSelectMenu == null) {
                 SceneManager.LoadScene(1);

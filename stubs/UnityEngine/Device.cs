@@ -38,7 +38,7 @@ namespace UnityEngine
 
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
 
-        public static bool GetKey(KeyCode key) => key == KeyCode.Escape && escape;
+        public static bool GetKeyDown(KeyCode key) => key == KeyCode.Escape && escape;
 
         /// <summary>The host's finger for the next frame: down, moved or lifted at pixel x, y.</summary>
         public static void Finger(TouchPhase phase, float x, float y)
