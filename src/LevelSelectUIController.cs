@@ -15,10 +15,9 @@ public class LevelSelectUIController : MonoBehaviour
 {
     public AudioClip buttonSound;
     /// <summary>
-    /// Despite the name, this is the page count: it bounds `currentStage` and decides when the
-    /// right arrow hides.
+    /// The page count: it bounds `currentStage` and decides when the right arrow hides.
     /// </summary>
-    private const int NUMBER_OF_LEVELS = 3;
+    private const int NUMBER_OF_STAGES = 3;
     public LifePopUpUIController lifePopUp;
     public GameObject backgroundObject;
     public GameObject mainMenuObject;
@@ -90,7 +89,7 @@ public class LevelSelectUIController : MonoBehaviour
     public void onClickRightArrow()
     {
         GameObject.Find("Sound Source").GetComponent<AudioSource>().PlayOneShot(buttonSound, 1.0f);
-        if (currentStage < NUMBER_OF_LEVELS - 1)
+        if (currentStage < NUMBER_OF_STAGES - 1)
         {
             currentStage++;
             updateAllThings();
@@ -135,7 +134,7 @@ public class LevelSelectUIController : MonoBehaviour
 
     /// <summary>
     /// The arrows are set by page position: the first page hides the left arrow, the last page
-    /// (`NUMBER_OF_LEVELS - 1`) hides the right one, and middle pages show both.
+    /// (`NUMBER_OF_STAGES - 1`) hides the right one, and middle pages show both.
     /// </summary>
     private void checkArrowAvailability(int index)
     {
@@ -144,7 +143,7 @@ public class LevelSelectUIController : MonoBehaviour
             leftArrow.SetActive(false);
             rightArrow.SetActive(true);
         }
-        else if(index == NUMBER_OF_LEVELS - 1)
+        else if(index == NUMBER_OF_STAGES - 1)
         {
             leftArrow.SetActive(true);
             rightArrow.SetActive(false);
