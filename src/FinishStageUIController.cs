@@ -65,7 +65,7 @@ public class FinishStageUIController : MonoBehaviour
         int lineLimit = LevelLimits.instance.getLineLimit(levelToPlay);
         float timeResult = timeLimit - TimeSummaryTextManager.timeGained;
         int lineResult = LineDrawing.lineCount;
-        string stringBuilder = PlayerPrefs.GetString("CollectedStars");
+        string collectedStars = PlayerPrefs.GetString("CollectedStars");
 
         stars[0].GetComponent<Image>().sprite = starSprite;
         GameObject.Find("Sound Source").GetComponent<AudioSource>().PlayOneShot(starSound, 1.0f);
@@ -96,7 +96,7 @@ public class FinishStageUIController : MonoBehaviour
         // level's index.
         if (levelToPlay == PlayerPrefs.GetInt("LastUnlockedLevel"))
         {
-            PlayerPrefs.SetString("CollectedStars", stringBuilder + earnedStars.ToString());
+            PlayerPrefs.SetString("CollectedStars", collectedStars + earnedStars.ToString());
             PlayerPrefs.SetInt("StarsCounter", PlayerPrefs.GetInt("StarsCounter") + earnedStars);
         }
         else
@@ -104,22 +104,22 @@ public class FinishStageUIController : MonoBehaviour
             // On a replay, the stored digit is replaced only by a better score, and the total
             // grows by the difference. For example, stored 1 and earned 3 turns "21" into "23" and
             // adds 2 to "StarsCounter".
-            int checkedStars = int.Parse(stringBuilder[levelToPlay].ToString());
-            string tempString = string.Empty;
+            int checkedStars = int.Parse(collectedStars[levelToPlay].ToString());
+            string newCollectedStars = string.Empty;
             if (checkedStars < earnedStars)
             {
-                for (int i = 0; i < stringBuilder.Length; i++)
+                for (int i = 0; i < collectedStars.Length; i++)
                 {
                     if (i == levelToPlay)
                     {
-                        tempString += earnedStars.ToString();
+                        newCollectedStars += earnedStars.ToString();
                     }
                     else
                     {
-                        tempString += stringBuilder[i];
+                        newCollectedStars += collectedStars[i];
                     }
                 }
-                PlayerPrefs.SetString("CollectedStars", tempString);
+                PlayerPrefs.SetString("CollectedStars", newCollectedStars);
                 PlayerPrefs.SetInt("StarsCounter", PlayerPrefs.GetInt("StarsCounter") + earnedStars - checkedStars);
             }
         }

@@ -58,9 +58,9 @@ public class SkipLevelUIController : MonoBehaviour
             stars -= 30;
             PlayerPrefs.SetInt("StarsCounter", stars);
             int earnedStars = 3;
-            string stringBuilder = PlayerPrefs.GetString("CollectedStars");
+            string collectedStars = PlayerPrefs.GetString("CollectedStars");
             PlayerPrefs.SetInt("LastUnlockedLevel", PlayerPrefs.GetInt("CurrentLevel") + 1);
-            PlayerPrefs.SetString("CollectedStars", stringBuilder + earnedStars.ToString());
+            PlayerPrefs.SetString("CollectedStars", collectedStars + earnedStars.ToString());
             PlayerPrefs.SetInt("StarsCounter", PlayerPrefs.GetInt("StarsCounter") + earnedStars);
             AnalitycsManager.instance.reportIAPPurchased("skip_level_stars");
 
