@@ -29,8 +29,7 @@ public class BouncyBallPhysics : MonoBehaviour {
     }
 
     void FixedUpdate () {
-        var newPosition = transform.position;
-        Vector2 newPos = new Vector2(newPosition.x, newPosition.y);
+        Vector2 newPos = transform.position;
         // Movement during the last physics step, taken from the position change. Only its
         // direction is used when bouncing.
         velocity = newPos - lastPos;
@@ -42,11 +41,11 @@ public class BouncyBallPhysics : MonoBehaviour {
             GameObject.Find("Sound Source").GetComponent<AudioSource>().PlayOneShot(bounceSound, 1f);
             Instantiate(bounceParticle, gameObject.transform.position, Quaternion.identity);
             Vector3 normal = col.contacts[0].normal;
-            Vector3 pos = velocity.normalized;
+            Vector3 direction = velocity.normalized;
             // Reflects the direction over the contact normal, then normalises it. For example,
             // moving (0.707, -0.707) onto a floor with normal (0,1) gives (0.707, 0.707), times 8
             // for the new velocity.
-            Vector3 newVelocity = (Vector3.Reflect(pos, normal)).normalized;
+            Vector3 newVelocity = (Vector3.Reflect(direction, normal)).normalized;
             GetComponent<Rigidbody2D>().velocity = new Vector2(newVelocity.x, newVelocity.y) * speed;
         }
     }

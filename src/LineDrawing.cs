@@ -54,8 +54,6 @@ public class LineDrawing : MonoBehaviour {
 
     void Update()
     {
-        Vector3 v = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        v.z = -5;
         if (Input.GetMouseButtonDown(0)) {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit2D hit = Physics2D.GetRayIntersection(ray);
@@ -84,8 +82,7 @@ public class LineDrawing : MonoBehaviour {
         // them until endLine clears the reference.
         if (currentLineRenderer == null) {
             currentLineRenderer = Instantiate(lineRendererPrefab);
-            GameObject Lines = GameObject.Find("Lines");
-            currentLineRenderer.transform.parent = Lines.transform;
+            currentLineRenderer.transform.parent = GameObject.Find("Lines").transform;
             col = currentLineRenderer.GetComponent<EdgeCollider2D>();
         }
 

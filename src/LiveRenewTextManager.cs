@@ -120,8 +120,7 @@ public class LiveRenewTextManager : MonoBehaviour {
         }
 
         currentDate = System.DateTime.Now;
-        long temp = System.Convert.ToInt64(PlayerPrefs.GetString("TimeString"));
-        DateTime oldDate = DateTime.FromBinary(temp);
+        DateTime oldDate = DateTime.FromBinary(System.Convert.ToInt64(PlayerPrefs.GetString("TimeString")));
         TimeSpan difference = currentDate.Subtract(oldDate);
         secondsToRenew -= (float)difference.TotalSeconds;
 
@@ -132,9 +131,7 @@ public class LiveRenewTextManager : MonoBehaviour {
             
         } else
         {
-            int temp2 = MAX_LIVES - (((int)secondsToRenew / lifeRespawnTimeInSec) + 1);
-
-            PlayerPrefs.SetInt("LiveCounter", temp2);
+            PlayerPrefs.SetInt("LiveCounter", MAX_LIVES - (((int)secondsToRenew / lifeRespawnTimeInSec) + 1));
         }
     }
 
